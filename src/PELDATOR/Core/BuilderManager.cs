@@ -328,6 +328,7 @@ namespace PELDATOR.Core
                 SoundManager.instance.HellBuildingConstructed();
             }
 
+            currentEquilibrium = heavenEquilibrium - hellEquilibrium;
             statsPanel.SetEquilibriumBalance(heavenEquilibrium, hellEquilibrium);
             
         }
@@ -423,7 +424,7 @@ namespace PELDATOR.Core
         /// <summary>
         /// Score is the sum of all quality values; qualities may be negative, so the score can be
         /// too. For example, 10 + 4 - 2 = 12, scaled by the balanced factor when currentEquilibrium
-        /// is between -2 and 2.
+        /// (heaven minus hell) is between -2 and 2.
         /// </summary>
         private int GetTotalPoints()
         {

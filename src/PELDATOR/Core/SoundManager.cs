@@ -213,12 +213,9 @@ namespace PELDATOR.Core
         {
             ReproduceSfx(popUp);
         }
-        /// <summary>
-        /// Victory and defeat use the pop-up clip, not victorySound or defeatSound.
-        /// </summary>
         public void PlayVictorySfx()
         {
-            ReproduceSfx(popUp);
+            ReproduceSfx(victorySound);
         }
 
         public void PlayBalanceTeheme()
@@ -232,7 +229,7 @@ namespace PELDATOR.Core
 
         public void PlayDefeatSfx()
         {
-            ReproduceSfx(popUp);
+            ReproduceSfx(defeatSound);
         }
         /// <summary>
         /// The day is 1-based. For example, day 1 plays bells[0].

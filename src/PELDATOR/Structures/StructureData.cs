@@ -64,8 +64,8 @@ namespace PELDATOR.Structures
             {
                 description += givenResource.ToString() + $" cada {timeToProduceResources / hoursInSeconds} hrs \n";
             }
-            // Any type other than HEAVEN shows the hell equilibrium.
-            if (structureType == StructureTypeEnum.HEAVEN)
+            // Any type other than Heaven shows the hell equilibrium.
+            if (structureType == StructureTypeEnum.Heaven)
             {
                 description += $"<color=yellow> Equilibrio del cielo: </color> {heavenEquilibrium}";
             }
