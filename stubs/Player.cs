@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public static class Player
     {
-        public const float FrameStep = 0.02f;
+        internal const float FrameStep = 0.02f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
@@ -105,7 +105,7 @@ namespace UnityEngine
         /// One frame in Unity's order: pending Starts, trigger events, Updates, coroutines; a
         /// scene asked for in the frame loads at its end.
         /// </summary>
-        public static void Frame()
+        private static void Frame()
         {
             realTime += FrameStep;
             for (int i = 0; i < pendingStarts.Count; i++)
