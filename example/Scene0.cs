@@ -123,7 +123,7 @@ namespace PELDATOR.Example
             ingameMenu inGameMenu = Ui("InGameMenu", builder.transform).AddComponent<ingameMenu>();
             Set(builder, "inGameButton", UiButton("Pause", inGameMenu.gameObject, inGameMenu.SetPause));
             UiButton("Resume", inGameMenu.gameObject, inGameMenu.UnPause);
-            UiButton("Restart", inGameMenu.gameObject, inGameMenu.UnPause).onClick.AddListener(inGameMenu.ResetScene);
+            UiButton("Restart", inGameMenu.gameObject, inGameMenu.ResetScene);
         }
 
         /// <summary>

@@ -19,6 +19,8 @@ public class ingameMenu : MonoBehaviour
 
     public void ResetScene() {
         PELDATOR.Core.SoundManager.instance.ButtonClicked();
+        // Time.timeScale outlives the scene load, so the pause is lifted before reloading.
+        Time.timeScale = 1;
         SceneManager.LoadScene(0);
     }
 }

@@ -158,11 +158,11 @@ namespace PELDATOR.Tests
         }
 
         [Fact]
-        public void PauseStopsTimeResumeRestartsItAndRestartPlaysANewMatch()
+        public void PauseStopsTimeResumeRestartsItAndRestartFromPausePlaysANewMatch()
         {
             string[] paused = Play(Start + "click Santuario\nclick Pause\nwait 7");
             string[] resumed = More("click Resume\nwait 6");
-            string[] restarted = More("click Restart\n" + Start + "wait 6");
+            string[] restarted = More("click Pause\nclick Restart\n" + Start + "wait 6");
 
             Assert.Contains("♪ inGamePause", paused);
             Assert.DoesNotContain("Días: 1 / 5", paused);

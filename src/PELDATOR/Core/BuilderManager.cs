@@ -317,13 +317,13 @@ namespace PELDATOR.Core
 
             if (buildingToPlacePrefab.GetBuildingType() == StructureTypeEnum.Heaven)
             {
-                heavenBuildingsConstructed.Add(buildingToPlacePrefab);
+                heavenBuildingsConstructed.Add(buildingInstanciated);
                 heavenEquilibrium += buildingInstanciated.GetHeavenEquilibrium();
                 SoundManager.instance.HeavenBuildingConstructed();
             }
             else
             {
-                hellBuildingsConstructed.Add(buildingToPlacePrefab);
+                hellBuildingsConstructed.Add(buildingInstanciated);
                 hellEquilibrium += buildingInstanciated.GetHellEquilibrium();
                 SoundManager.instance.HellBuildingConstructed();
             }
