@@ -271,7 +271,7 @@ namespace PELDATOR.Core
 
         IEnumerator ContinueWithNextClip(float clipLength, AudioClip audioClip)
         {
-            yield return new WaitForSeconds(clipLength + 0f);
+            yield return new WaitForSeconds(clipLength);
             voiceAudioSource.clip = audioClip;
             voiceAudioSource.Play();
         }
